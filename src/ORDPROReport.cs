@@ -1,0 +1,176 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows;
+
+using Labs;
+using Labs.Controls;
+using Labs.Shell.Toolbar;
+using Labs.Shell.Pane;
+using Labs.Shell.Event;
+
+using ExcelX.ExcelLib;
+
+using ReflectionStudio.Core.Database;
+using ReflectionStudio.Core.Events;
+using ReflectionStudio.Core.Helpers;
+using System.Diagnostics;
+
+namespace WPFExcelReport
+{
+    public class ORDPROReport:BaseReport
+    {
+        string strCompany = "ZENVAREL";
+        string strExcelFile = "";
+
+        string sheetName = "";
+
+
+
+        private string Standard = "ORDPRO";
+
+         private string filePath = @"C:\intex.w\Report\ZENVAREL\ZENVARELPlanningReport.xls";
+
+        public ORDPROReport()
+        {
+           
+        }
+        public ORDPROReport(System.Collections.Generic.Dictionary<string, Object> dicParamater):base(dicParamater)
+        {
+            this.strCompany = dicParamater["Company"].ToString().Trim();
+            this.strExcelFile = dicParamater["ExcelFile"].ToString().Trim();
+            this.strExcelFile = @"ZENVAREL\ZENVARELPlanningReport.xls";
+        }
+
+
+        /// <summary>
+        /// Writes every column of the "ORDPRO" table in view order, one row per order, starting at
+        /// row xStart and column yStart. Reordering the SELECT list moves the columns in the
+        /// template.
+        /// </summary>
+        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart=2,int yStart=1)
+        {
+            try
+            {
+                int xCurrent = xStart;
+                int yCurrent = yStart;
+
+                DataTable tableSource = setSoruce.Tables["ORDPRO"];
+                foreach (DataRow dwSource in tableSource.Rows)
+                {
+                    yCurrent = yStart;
+                    foreach (DataColumn colSource in tableSource.Columns)
+                    {
+
+
+                        exAgent.SetCellValue(xCurrent, yCurrent, dwSource[colSource.ColumnName].ToString());
+
+
+                        yCurrent = yCurrent + 1;
+
+                    }
+                    xCurrent = xCurrent + 1;
+                }
+
+
+            }
+            catch (Exception ex)
+            {
+                Tracer.Error(ex.StackTrace, ex);
+            }
+        }
+
+
+        /// <summary>
+        /// Scans rows 5 to 500 and hides each one whose columns 6 to 7 read "0". This method is not
+        /// called from WriteExcelReport.
+        /// </summary>
+        private void HideNullRows()
+        {
+            try
+            {
+
+                int ii = 0;
+                int xCYR =1;
+                int yCYR =1;
+                var str0 = exAgent.GetCellValue(1,1);
+                yCYR = 5;
+                xCYR = 500;
+                int yCodeS = 6;
+                int yCodeE = 7;
+
+                for (int xx = yCYR; xx <= xCYR; xx++)
+                {
+                    
+                    
+                    str0 = exAgent.GetRangeValue(xx, xx, yCodeS, yCodeE).Trim();
+                    if (str0.ToString() == "0")
+                    {
+                        ii = ii + 1;
+                        exAgent.HideRows(xx, yCodeS, xx, yCodeE);
+                    }
+                }
+
+                
+
+            }
+            catch (Exception ex)
+            {
+                Tracer.Error(ex.StackTrace, ex);
+            }
+        }
+
+
+        public override void WriteExcelReport(string fileType)
+        {
+            string fileName;
+            string sheetName;
+
+            string Report = "ORDPRO";
+
+            // The template path is fixed and overrides the "ExcelFile" parameter read in the
+            // constructor.
+            this.strExcelFile = @"ZENVAREL\ZENVARELPlanningReport.xls";
+            string filePath = @"C:\intex.w\Report\" + this.strExcelFile;
+
+            exAgent.Open(filePath);
+            exAgent.Company = this.strCompany;
+            exAgent.strExcelFile = this.strExcelFile;
+
+
+
+            
+            // Month and day are not padded, so different dates can give the same name. Example:
+            // Jan 11 and Nov 1 both give "2024111".
+            string PlanningDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            fileName =  @"Planning\生产进度货期跟进表" + PlanningDate + ".xls";
+
+
+
+            // The sheet name comes from the local short time with the colons removed, so two
+            // reports in the same minute get the same sheet name.
+            sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
+
+            exAgent.CreateNewSheet(fileName, Report, sheetName, "", "");
+
+
+
+
+
+
+            // Data starts at row 4, column 1, under the template's header rows.
+            FillInExcelData(this.columns, this.dsSource, 4, 1);
+
+
+            base.WriteExcelReport(fileType);
+        }
+
+
+
+        
+
+
+    }
+}
