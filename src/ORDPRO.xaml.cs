@@ -13,21 +13,11 @@ using System.ServiceModel.Channels;
 using System.Diagnostics;
 using System.Data.OracleClient;
 
-using Labs;
-using Labs.Controls;
-using Labs.Shell.Toolbar;
-using Labs.Shell.Pane;
-using Labs.Shell.Event;
 
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Constants;
-using ReflectionStudio.Core.PermissionManager;
 using ReflectionStudio.Components.UserControls;
 
 using ReflectionStudio.Core.Helpers;
-using ReflectionStudio.Core.Database;
-using ReflectionStudio.Core.PMDataSetTableAdapters;
-using ReflectionStudio.Core.PMDataSetTableAdapters;
 
 using ExcelX.ExcelLib;
 
@@ -66,6 +56,7 @@ namespace WPFExcelReport
         private ExcelX.ExcelLib.ExcelAgent m_exAgent;
         private DataTable tableUI;
         private string LASTINVDATE;
+        private DatePicker dateChooser;
 
 
         public ORDPRO()

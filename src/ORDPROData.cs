@@ -7,17 +7,9 @@ using System.Windows;
 using System.Data.OracleClient;
 
 
-using Labs;
-using Labs.Controls;
-using Labs.Shell.Toolbar;
-using Labs.Shell.Pane;
-using Labs.Shell.Event;
 
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Database;
-using ReflectionStudio.Core.PMDataSetTableAdapters;
-using ReflectionStudio.Core.PMDataSetTableAdapters;
 
 using ExcelX.ExcelLib;
 

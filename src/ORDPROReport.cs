@@ -5,15 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 
-using Labs;
-using Labs.Controls;
-using Labs.Shell.Toolbar;
-using Labs.Shell.Pane;
-using Labs.Shell.Event;
 
 using ExcelX.ExcelLib;
 
-using ReflectionStudio.Core.Database;
 using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Helpers;
 using System.Diagnostics;
@@ -142,16 +136,16 @@ namespace WPFExcelReport
 
 
             
-            // Month and day are not padded, so different dates can give the same name. Example:
-            // Jan 11 and Nov 1 both give "2024111".
-            string PlanningDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            // The date as yyyyMMdd, month and day padded, so each day gets its own workbook.
+            // Example: Jan 11 gives "20240111" and Nov 1 gives "20241101".
+            string PlanningDate = DateTime.Now.ToString("yyyyMMdd");
             fileName =  @"Planning\生产进度货期跟进表" + PlanningDate + ".xls";
 
 
 
-            // The sheet name comes from the local short time with the colons removed, so two
-            // reports in the same minute get the same sheet name.
-            sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
+            // The sheet name comes from the local time to the second with the colons removed, so
+            // reports within one minute (报表, then 打印预览) each get a sheet of their own.
+            sheetName = DateTime.Now.ToLongTimeString().Replace(":", "");
 
             exAgent.CreateNewSheet(fileName, Report, sheetName, "", "");
 
