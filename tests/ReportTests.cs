@@ -11,21 +11,27 @@ using Xunit;
 namespace WPFExcelReport.Tests
 {
     [Collection("service")]
-    public class ReportTests
+    public class ReportTests : IDisposable
     {
         private readonly ServiceFixture service;
+        private readonly string driveC;
         private readonly string reportFolder;
 
         /// <summary>A new folder for drive C:, holding the template where the report opens it.</summary>
         public ReportTests(ServiceFixture service)
         {
             this.service = service;
-            string driveC = Path.Combine(Path.GetTempPath(), "ordpro-" + Guid.NewGuid().ToString("N"));
+            driveC = Path.Combine(Path.GetTempPath(), "ordpro-" + Guid.NewGuid().ToString("N"));
             reportFolder = Path.Combine(driveC, "intex.w", "Report", "ZENVAREL");
             Directory.CreateDirectory(reportFolder);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report", "ZENVAREL", "ZENVARELPlanningReport.xls"),
                 Path.Combine(reportFolder, "ZENVARELPlanningReport.xls"));
             Environment.SetEnvironmentVariable("EXCELX_DRIVE_C", driveC);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(driveC, true);
         }
 
         private string DayWorkbook
