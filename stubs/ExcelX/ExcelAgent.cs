@@ -71,7 +71,8 @@ namespace ExcelX.ExcelLib
 
         public string GetCellValue(int row, int column)
         {
-            return Cell(row, column).ToString();
+            ICell cell = sheet.GetRow(row - 1)?.GetCell(column - 1);
+            return cell == null ? "" : cell.ToString();
         }
 
         public string GetRangeValue(int row1, int row2, int column1, int column2)
