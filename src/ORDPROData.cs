@@ -360,6 +360,7 @@ namespace WPFExcelReport
             catch(Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
+                throw;
             }
             return setABPOS;
         }
