@@ -13,14 +13,14 @@ namespace ORDPROHost
         [STAThread]
         public static void Main()
         {
-            Dictionary<string, Object> dicParamater = new Dictionary<string, Object>();
-            dicParamater["OracleDB"] = new OracleConnection(ConfigurationManager.ConnectionStrings["OracleDB"].ConnectionString);
-            dicParamater["proxy"] = new IntexReptServBLClient();
-            dicParamater["Company"] = "ZENVAREL";
-            dicParamater["ExcelFile"] = @"ZENVAREL\ZENVARELPlanningReport.xls";
+            Dictionary<string, Object> dicParameter = new Dictionary<string, Object>();
+            dicParameter["OracleDB"] = new OracleConnection(ConfigurationManager.ConnectionStrings["OracleDB"].ConnectionString);
+            dicParameter["proxy"] = new IntexReptServBLClient();
+            dicParameter["Company"] = "ZENVAREL";
+            dicParameter["ExcelFile"] = @"ZENVAREL\ZENVARELPlanningReport.xls";
 
             ORDPRO screen = new ORDPRO();
-            screen.SetUp(dicParamater);
+            screen.SetUp(dicParameter);
             new Application().Run(new Window { Title = screen.Title, Content = screen });
         }
     }

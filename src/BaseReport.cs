@@ -19,7 +19,7 @@ namespace WPFExcelReport
         {
         }
 
-        public BaseReport(Dictionary<string, Object> dicParamater)
+        public BaseReport(Dictionary<string, Object> dicParameter)
         {
         }
 

@@ -43,7 +43,7 @@ namespace WPFExcelReport
         public OracleCommand orlReadCommand = new OracleCommand();
         private DataSet setANINFOR = new DataSet();
         public IntexReptServBLClient proxy;
-        private System.Collections.Generic.Dictionary<string, Object> dicParamater;
+        private System.Collections.Generic.Dictionary<string, Object> dicParameter;
         private ORDPROData m_Data;
         private ORDPROData m_DataX;
         public DataSet setResult;
@@ -71,15 +71,15 @@ namespace WPFExcelReport
         /// Called by the host with the shared parameters; "OracleDB" and "proxy" must be present,
         /// or the cast or lookup throws and the screen is left without a data object.
         /// </summary>
-        public override void SetUp(System.Collections.Generic.Dictionary<string, Object> dicParamater)
+        public override void SetUp(System.Collections.Generic.Dictionary<string, Object> dicParameter)
         {
             try
             {
-                 base.SetUp(dicParamater);
+                 base.SetUp(dicParameter);
                 InitializeComponent();
-                this.dicParamater = dicParamater;
-                OracleDB = (OracleConnection)dicParamater["OracleDB"];
-                proxy = (IntexReptServBLClient)dicParamater["proxy"];
+                this.dicParameter = dicParameter;
+                OracleDB = (OracleConnection)dicParameter["OracleDB"];
+                proxy = (IntexReptServBLClient)dicParameter["proxy"];
                 orlReadCommand = OracleDB.CreateCommand();
                 
                 // This command and its "OrdNum" parameter get no other use on this screen.
@@ -274,13 +274,13 @@ namespace WPFExcelReport
 
                 // A separate data object built from the shared parameters supplies the Excel
                 // agent; the report reuses that agent rather than opening its own.
-                m_DataX = new ORDPROData(this.dicParamater);
+                m_DataX = new ORDPROData(this.dicParameter);
                 this.m_DataX.exAgent._app.Visible = false;
                 m_DataX.OracleDB = OracleDB;
                 m_DataX.proxy = proxy;
 
 
-                this.m_rpt = new ORDPROReport(this.dicParamater);
+                this.m_rpt = new ORDPROReport(this.dicParameter);
                 this.m_rpt.dsSource = setUI;
                 this.m_rpt.PrintType = PrintType;
                 this.m_rpt.exAgent = m_DataX.exAgent;

@@ -31,10 +31,10 @@ namespace WPFExcelReport
         {
            
         }
-        public ORDPROReport(System.Collections.Generic.Dictionary<string, Object> dicParamater):base(dicParamater)
+        public ORDPROReport(System.Collections.Generic.Dictionary<string, Object> dicParameter):base(dicParameter)
         {
-            this.strCompany = dicParamater["Company"].ToString().Trim();
-            this.strExcelFile = dicParamater["ExcelFile"].ToString().Trim();
+            this.strCompany = dicParameter["Company"].ToString().Trim();
+            this.strExcelFile = dicParameter["ExcelFile"].ToString().Trim();
             this.strExcelFile = @"ZENVAREL\ZENVARELPlanningReport.xls";
         }
 
@@ -44,14 +44,14 @@ namespace WPFExcelReport
         /// row xStart and column yStart. Reordering the SELECT list moves the columns in the
         /// template.
         /// </summary>
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart=2,int yStart=1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart=2,int yStart=1)
         {
             try
             {
                 int xCurrent = xStart;
                 int yCurrent = yStart;
 
-                DataTable tableSource = setSoruce.Tables["ORDPRO"];
+                DataTable tableSource = setSource.Tables["ORDPRO"];
                 foreach (DataRow dwSource in tableSource.Rows)
                 {
                     yCurrent = yStart;

@@ -42,9 +42,9 @@ namespace WPFExcelReport.Tests
         /// <summary>What GenerateReport does with the screen's setUI.</summary>
         private ExcelAgent GenerateReport(string PrintType, DataSet setUI)
         {
-            ORDPROData m_DataX = new ORDPROData(service.dicParamater);
+            ORDPROData m_DataX = new ORDPROData(service.dicParameter);
             m_DataX.exAgent._app.Visible = false;
-            ORDPROReport m_rpt = new ORDPROReport(service.dicParamater);
+            ORDPROReport m_rpt = new ORDPROReport(service.dicParameter);
             m_rpt.dsSource = setUI;
             m_rpt.PrintType = PrintType;
             m_rpt.exAgent = m_DataX.exAgent;

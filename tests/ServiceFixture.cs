@@ -21,7 +21,7 @@ namespace WPFExcelReport.Tests
         public const string ConnectionString = "Host=127.0.0.1;Database=intex;Username=intex;Password=intex;Enlist=false";
         public const string Address = "http://127.0.0.1:8733/IntexReptServBL";
         private readonly ServiceHost host;
-        public readonly Dictionary<string, Object> dicParamater = new Dictionary<string, Object>();
+        public readonly Dictionary<string, Object> dicParameter = new Dictionary<string, Object>();
 
         // CO, ARTICLE, CODE, VKDELDATE, VKARTICLE, CUSTOMER, AMPROCESS
         private static readonly string[][] Orders =
@@ -51,10 +51,10 @@ namespace WPFExcelReport.Tests
                 }
             }
             host = IntexReptServ.IntexReptServBL.Start(Address, ConnectionString);
-            dicParamater["OracleDB"] = new OracleConnection("Data Source=INTEX;User Id=intex;Password=intex");
-            dicParamater["proxy"] = Proxy(Address);
-            dicParamater["Company"] = "ZENVAREL";
-            dicParamater["ExcelFile"] = @"ZENVAREL\ZENVARELPlanningReport.xls";
+            dicParameter["OracleDB"] = new OracleConnection("Data Source=INTEX;User Id=intex;Password=intex");
+            dicParameter["proxy"] = Proxy(Address);
+            dicParameter["Company"] = "ZENVAREL";
+            dicParameter["ExcelFile"] = @"ZENVAREL\ZENVARELPlanningReport.xls";
         }
 
         /// <summary>Each GB2312 byte as one ISO-8859-1 character.</summary>
@@ -72,8 +72,8 @@ namespace WPFExcelReport.Tests
         public INTEXDataSet Query(string article, string customer, string start, string end, IntexReptServBLClient proxy = null)
         {
             ORDPROData m_Data = new ORDPROData();
-            m_Data.OracleDB = (OracleConnection)dicParamater["OracleDB"];
-            m_Data.proxy = proxy ?? (IntexReptServBLClient)dicParamater["proxy"];
+            m_Data.OracleDB = (OracleConnection)dicParameter["OracleDB"];
+            m_Data.proxy = proxy ?? (IntexReptServBLClient)dicParameter["proxy"];
             DataTable tableUI = new DataTable("UIData");
             foreach (string name in new[] { "ARTICLE", "CUSTOMER", "WBSRTDATE", "WBENTDATE" })
                 tableUI.Columns.Add(name, typeof(string));

@@ -9,7 +9,7 @@ namespace ReflectionStudio.Components.UserControls
     {
         public string Title { get; set; }
 
-        public virtual void SetUp(Dictionary<string, Object> dicParamater)
+        public virtual void SetUp(Dictionary<string, Object> dicParameter)
         {
         }
     }
