@@ -103,7 +103,7 @@ namespace WPFExcelReport
                 txtBDAY.Text = DateTime.Now.Day.ToString();
 
                 txtEMONTH.Text = m_Data.Right("00" + DateTime.Now.Month.ToString(), 2);
-                txtEYEAR.Text = DateTime.Now.Year.ToString(); ;
+                txtEYEAR.Text = DateTime.Now.Year.ToString();
                 txtEDAY.Text = DateTime.Now.Day.ToString();
 
 
@@ -136,20 +136,20 @@ namespace WPFExcelReport
                 // Customer is left-padded to 8 digits; an empty box becomes "00000000", which the
                 // query treats as "all customers". Example: "123" becomes "00000123".
                 string CustomerNo = m_Data.Right("00000000" + this.txtCustomer.Text.Trim() , 8);
-                string ARTICLE = this.txtArticle.Text.ToString().Trim();
-                string BYEAR = this.txtBYEAR.Text.ToString();
-                string BMONTH = m_Data.Right("00" + this.txtBMONTH.Text.ToString(), 2);
-                string BDAY = m_Data.Right("00" + this.txtBDAY.Text.ToString(), 2);
+                string ARTICLE = this.txtArticle.Text.Trim();
+                string BYEAR = this.txtBYEAR.Text;
+                string BMONTH = m_Data.Right("00" + this.txtBMONTH.Text, 2);
+                string BDAY = m_Data.Right("00" + this.txtBDAY.Text, 2);
 
-                string EYEAR = this.txtEYEAR.Text.ToString();
-                string EMONTH = m_Data.Right("00" + this.txtEMONTH.Text.ToString(), 2);
-                string EDAY = m_Data.Right("00" + txtEDAY.Text.ToString(), 2);
+                string EYEAR = this.txtEYEAR.Text;
+                string EMONTH = m_Data.Right("00" + this.txtEMONTH.Text, 2);
+                string EDAY = m_Data.Right("00" + txtEDAY.Text, 2);
 
                 // Dates are built as yyyyMMdd strings because the view filters on them with string
                 // comparison. Example: 2024, "3", "5" gives "20240305". A year that is not four
                 // digits breaks that ordering.
-                string WBSRTDATE = BYEAR + m_Data.Right("00"+BMONTH,2) + m_Data.Right("00" + BDAY.ToString(), 2);
-                string WBENTDATE = EYEAR + m_Data.Right("00" + EMONTH , 2) + m_Data.Right("00" + EDAY.ToString(), 2);
+                string WBSRTDATE = BYEAR + m_Data.Right("00"+BMONTH,2) + m_Data.Right("00" + BDAY, 2);
+                string WBENTDATE = EYEAR + m_Data.Right("00" + EMONTH , 2) + m_Data.Right("00" + EDAY, 2);
 
                 // dwUI is created in Window_Loaded, so a query fired before the control has loaded
                 // throws here and is only logged.
@@ -172,7 +172,6 @@ namespace WPFExcelReport
                     // The grid binds to the table by name; GetRawData must keep naming its table
                     // "ORDPRO" or the grid shows nothing.
                     MasterDg.DataContext = setUI.Tables["ORDPRO"];
-                    ;
                    
                 }
                
@@ -212,7 +211,7 @@ namespace WPFExcelReport
             System.Data.DataRowView dwMaster=null;
             try
             {
-                System.Windows.Controls.ItemsControl myComboBox = sender as System.Windows.Controls.ItemsControl; ;
+                System.Windows.Controls.ItemsControl myComboBox = sender as System.Windows.Controls.ItemsControl;
 
                 ICollectionView view = System.Windows.Data.CollectionViewSource.GetDefaultView(myComboBox.ItemsSource);
                 if (e.AddedItems.Count > 0)

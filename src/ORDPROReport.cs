@@ -100,7 +100,7 @@ namespace WPFExcelReport
                     
                     
                     str0 = exAgent.GetRangeValue(xx, xx, yCodeS, yCodeE).Trim();
-                    if (str0.ToString() == "0")
+                    if (str0 == "0")
                     {
                         ii = ii + 1;
                         exAgent.HideRows(xx, yCodeS, xx, yCodeE);
