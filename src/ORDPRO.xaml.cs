@@ -236,9 +236,7 @@ namespace WPFExcelReport
             try
             {
 
-                string strPrintType = "JustExcel";
-                
-                GenerateReport(strPrintType);
+                GenerateReport("JustExcel");
 
                 
             }
@@ -250,14 +248,12 @@ namespace WPFExcelReport
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-             string strPrintType = "DirectPrint";
-            GenerateReport(strPrintType);
+            GenerateReport("DirectPrint");
         }
 
         private void btnPrintPreview_Click(object sender, RoutedEventArgs e)
         {
-            string strPrintType = "OpenExcel";
-            GenerateReport(strPrintType);
+            GenerateReport("OpenExcel");
         }
 
         /// <summary>
