@@ -87,15 +87,13 @@ namespace WPFExcelReport
             {
 
                 int ii = 0;
-                int xCYR =1;
-                int yCYR =1;
-                var str0 = exAgent.GetCellValue(1,1);
-                yCYR = 5;
-                xCYR = 500;
+                string str0;
+                int xStart = 5;
+                int xEnd = 500;
                 int yCodeS = 6;
                 int yCodeE = 7;
 
-                for (int xx = yCYR; xx <= xCYR; xx++)
+                for (int xx = xStart; xx <= xEnd; xx++)
                 {
                     
                     
